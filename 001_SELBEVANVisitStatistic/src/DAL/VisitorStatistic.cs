@@ -27,8 +27,7 @@ namespace SELBEVAN.VisitStatistic.DAL
         public string Host { get; set; }
 
         /// <summary>
-        /// LogVisitor never sets Year and Month; the monthly filter depends on the database filling
-        /// them.
+        /// The year and month of Date; the monthly report filters on them.
         /// </summary>
         public int Year { get; set; }
 
