@@ -18,9 +18,7 @@ namespace SELBEVAN.VisitStatistic.DTO
         {
             get
             {
-                var date = VisitDate;
-
-                return CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(date.Month);
+                return CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(VisitDate.Month);
             }
         }
 
